@@ -13,7 +13,7 @@ namespace Ixritra.Core.Interface.Voxi
         [DllImport("geoengine.core.dll", CallingConvention=CallingConvention.Cdecl, EntryPoint="?sSetRegSymbSetting_DB@@YAFPAUh_db@@JPBD1@Z")]
         public static extern short CALL_sSetRegSymbSetting_DB([In] global::System.IntPtr db, int symbol, [In, MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef=typeof(global::UTF8StringMarshaler))]  string regentry, [In, MarshalAs(UnmanagedType.CustomMarshaler, MarshalTypeRef=typeof(global::UTF8StringMarshaler))]  string regvalue);
 
-        /* Channel Units AccesUpdatepp*/
+        /* Channel Units Access/Update */
         public static string GetUnits(this IChannel channel)
         {
             // The cast throws InvalidCastException for any IChannel that is not a
